@@ -60,16 +60,16 @@ public class GameManager : MonoBehaviour
 	{	
 		ShowMenu(false);
 
+		// After a restart the gun is always back with p1.
+		if(Gun.instance.currentPlayer == p2)
+			Gun.instance.SwitchPlayer();
+
 		p1.transform.position = p1Spawn.position;
 		p2.transform.position = p2Spawn.position;
 
 		Camera.main.transform.position = camSpawn.position;
 
 		entity.transform.position = entitySpawn.position; 
-
-		// After a restart the gun is always back with p1.
-		if(Gun.instance.currentPlayer == p2)
-			Gun.instance.SwitchPlayer();
 
 		p1.Respawn();
 		p2.Respawn();

@@ -44,7 +44,8 @@ public class KeyBH : Interactable {
 
 				if(anim)
 				{
-					// Start open states, recorded only for linked objects that have an Animator.
+					// Start open states, recorded only for linked objects that have an Animator, in
+					// their order; Reset reads them back in the same order.
 					animBool.Add(anim.GetBool("Open"));
 				}
 			}
@@ -55,11 +56,12 @@ public class KeyBH : Interactable {
 			tInfo[i].ResetItem();
 		}
 
+		int animIndex = 0;
 		for (int i = 0; i < linkedObjects.Length; i++){
 			anim = linkedObjects[i].GetComponent<Animator>();
 			if(anim)
 			{
-				anim.SetBool("Open",animBool[i]);
+				anim.SetBool("Open",animBool[animIndex++]);
 			}
 		}
 	}
