@@ -31,8 +31,8 @@ public class Level
 	public Level()
 	{
 		Box("LeftWall", -11, 5, 1, 12);
-		Box("Ground", 25, -1, 72, 2).layer = groundLayer;
-		Box("RightWall", 61, 5, 1, 12);
+		Box("Ground", 20.5f, -1, 63, 2).layer = groundLayer;
+		Box("RightWall", 52.5f, 5, 1, 12);
 
 		p1 = Player("P1", 2, false);
 		p2 = Player("P2", 0, true);
@@ -104,9 +104,10 @@ public class Level
 		fallingBox.spawn = Make("FallSpawn", 15.4f, 1.5f).transform;
 		shown.Add(fallingBox.sibling);
 
-		// A linked box to push onto the plate, which hides the door behind it.
+		// A linked box to push onto the plate, which hides the door behind it. The linked boxes'
+		// siblings stand left of the spawns, out of the way.
 		linkedBox = Interactable<LinkedObjetcsBH>("LinkedBox", 20, 0.75f, 1.5f, true);
-		linkedBox.sibling = Hidden(Box("LinkedBoxSibling", 28.5f, 0.75f, 1.5f, 1.5f, true));
+		linkedBox.sibling = Hidden(Box("LinkedBoxSibling", -3, 0.75f, 1.5f, 1.5f, true));
 		linkedBox.otherHided = true;
 		shown.Add(linkedBox.sibling);
 		AreaBehaviour plate = Trigger(Box("Plate", 24, 0.1f, 2, 0.2f)).AddComponent<AreaBehaviour>();
@@ -115,19 +116,19 @@ public class Level
 		plate.door = new GameObject[] { door };
 		shown.Add(door);
 
-		linked3 = Interactable<Linked3Object>("Linked3", 34, 0.75f, 1.5f, true);
-		linked3.sibling = Box("Linked3Sibling", 38, 0.75f, 1.5f, 1.5f, true);
-		linked3.sibling2 = Hidden(Box("Linked3Sibling2", 41.5f, 0.75f, 1.5f, 1.5f, true));
-		linked3.otherHided = true;
-		shown.AddRange(new GameObject[] { linked3.sibling, linked3.sibling2 });
-
-		transf = Interactable<TransfObject>("Transf", 46, 0.75f, 1.5f, true);
-		transf.sibling = Hidden(Box("TransfSibling", 46, 0.5f, 1, 1, true));
+		transf = Interactable<TransfObject>("Transf", 31, 0.75f, 1.5f, true);
+		transf.sibling = Hidden(Box("TransfSibling", 31, 0.5f, 1, 1, true));
 		transf.otherHided = true;
 		shown.Add(transf.sibling);
 
-		Trap(Trigger(Box("ZoneTrap", 51, 0.25f, 1, 0.5f))).zone = true;
-		laser = Trap(Make("Laser", 56, 6));
+		linked3 = Interactable<Linked3Object>("Linked3", 36, 0.75f, 1.5f, true);
+		linked3.sibling = Box("Linked3Sibling", -6, 0.75f, 1.5f, 1.5f, true);
+		linked3.sibling2 = Hidden(Box("Linked3Sibling2", -8.5f, 0.75f, 1.5f, 1.5f, true));
+		linked3.otherHided = true;
+		shown.AddRange(new GameObject[] { linked3.sibling, linked3.sibling2 });
+
+		Trap(Trigger(Box("ZoneTrap", 42, 0.25f, 1, 0.5f))).zone = true;
+		laser = Trap(Make("Laser", 47, 6));
 
 		Engine.Load();
 	}
@@ -189,7 +190,7 @@ public class Level
 		player.rayHelper = Child("RayHelper", gameObject, 0, -1.05f).transform;
 		player.gunHelper = Child("GunHelper", gameObject, 0.6f, 0.2f).transform;
 		player.speed = 300;
-		player.jumpForce = 600;
+		player.jumpForce = 700;
 		player.maxJumpTime = 0.25f;
 		player.distRay = 0.3f;
 		player.dir = 1;

@@ -182,7 +182,7 @@ public class JobTests
 	[Fact]
 	public void Linked3ShowsItsSecondSiblingOnceAndMovesBothWithIt()
 	{
-		Start(32);
+		Start(34);
 		level.Play("1X");
 		Assert.True(level.linked3.sibling2.activeSelf);
 		float start = X(level.linked3), sibling = X(level.linked3.sibling.transform), sibling2 = X(level.linked3.sibling2.transform);
@@ -201,7 +201,7 @@ public class JobTests
 	[Fact]
 	public void TransformingObjectSwapsForItsSibling()
 	{
-		Start(44);
+		Start(29);
 		level.Play("1X");
 		Assert.True(level.transf.sibling.activeSelf);
 		Assert.False(level.transf.gameObject.activeSelf);
@@ -236,8 +236,8 @@ public class JobTests
 	[Fact]
 	public void LaserAndZoneTrapKillAPlayer()
 	{
-		Start(54.2f);
-		Assert.Equal(new Vector3(56, 0, 0), level.laser.lRend.GetPosition(1));
+		Start(45.2f);
+		Assert.Equal(new Vector3(47, 0, 0), level.laser.lRend.GetPosition(1));
 		level.Play("20 1>");
 		Assert.Equal(2, level.laser.splashSprite.position.y, 2);
 		Assert.True(level.gameManager.menu.activeSelf && level.p1.lockPlayer && level.p2.lockPlayer);
@@ -248,7 +248,7 @@ public class JobTests
 		Assert.False(level.gameManager.menu.activeSelf);
 
 		level = new Level();
-		Start(54.2f);
+		Start(45.2f);
 		level.Play("3 2<");
 		Assert.True(level.gameManager.menu.activeSelf && level.p2.lockPlayer);
 	}
