@@ -17,10 +17,10 @@ public class JobTests
 		Console.SetOut(output);
 	}
 
-	// Moves the spawns, then both pads hold A: the restart places players 1 and 2 at x and x - 2.
-	void Start(float x = 2)
+	// Moves the spawns, then both pads hold A: the restart places player 1 at x, y and player 2 at x - 2.
+	void Start(float x = 2, float y = 1)
 	{
-		level.gameManager.p1Spawn.position = new Vector3(x, 1, 0);
+		level.gameManager.p1Spawn.position = new Vector3(x, y, 0);
 		level.gameManager.p2Spawn.position = new Vector3(x - 2, 1, 0);
 		level.gameManager.camSpawn.position = new Vector3(x - 1, 3, -10);
 		level.Play("1 1A 2A");
@@ -148,13 +148,23 @@ public class JobTests
 	public void LinkedBoxShowsItsSiblingThatThenMovesWithIt()
 	{
 		Start(18);
+		ShootAndPush(level.linkedBox, level.linkedBox.sibling);
+	}
+
+	// Player 1 shoots the object before it and pushes it: each sibling is shown and moves with it.
+	void ShootAndPush(Component pushed, params GameObject[] siblings)
+	{
 		level.Play("1X");
-		Assert.True(level.linkedBox.sibling.activeSelf);
-		float box = X(level.linkedBox), sibling = X(level.linkedBox.sibling.transform);
+		float start = X(pushed);
+		float[] starts = Array.ConvertAll(siblings, sibling => X(sibling.transform));
 		level.Play("30 1>");
 		level.Play("5");
-		Assert.True(X(level.linkedBox) - box > 2);
-		Assert.Equal(X(level.linkedBox) - box, X(level.linkedBox.sibling.transform) - sibling, 0.15);
+		Assert.True(X(pushed) - start > 2);
+		for (int i = 0; i < siblings.Length; i++)
+		{
+			Assert.True(siblings[i].activeSelf);
+			Assert.Equal(X(pushed) - start, X(siblings[i].transform) - starts[i], 0.15);
+		}
 	}
 
 	[Fact]
@@ -164,8 +174,7 @@ public class JobTests
 		{
 			level = new Level();
 			level.fallingBox.topFallingBox = top;
-			Start(14);
-			level.p1.transform.position = new Vector3(14, 2, 0);
+			Start(14, 2);
 			float lowest = 2;
 			for (int i = 0; i < 60; i++)
 			{
@@ -183,15 +192,7 @@ public class JobTests
 	public void Linked3ShowsItsSecondSiblingOnceAndMovesBothWithIt()
 	{
 		Start(34);
-		level.Play("1X");
-		Assert.True(level.linked3.sibling2.activeSelf);
-		float start = X(level.linked3), sibling = X(level.linked3.sibling.transform), sibling2 = X(level.linked3.sibling2.transform);
-		level.Play("30 1>");
-		level.Play("5");
-		float moved = X(level.linked3) - start;
-		Assert.True(moved > 2);
-		Assert.Equal(moved, X(level.linked3.sibling.transform) - sibling, 0.15);
-		Assert.Equal(moved, X(level.linked3.sibling2.transform) - sibling2, 0.15);
+		ShootAndPush(level.linked3, level.linked3.sibling, level.linked3.sibling2);
 
 		level.linked3.sibling2.SetActive(false);
 		level.Play("1X");
