@@ -26,7 +26,7 @@ public class DeathTraps : MonoBehaviour {
 		splashSprite.position = hit.point;
 
 		// A player in the beam dies and the round ends. This is checked every frame.
-		if(hit.collider.tag == "Player"){
+		if(hit.collider != null && hit.collider.tag == "Player"){
 			hit.collider.GetComponent<PlayerController>().Death();
 			GameManager.instance.GameOver();
 		}

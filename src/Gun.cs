@@ -127,6 +127,8 @@ public class Gun : MonoBehaviour {
 					interactable.Activate();
 			}
 		}
+		else
+			rayHitPos = raySpawn.position + Vector3.right * currentPlayer.dir * 50;
 		
 
 		StopCoroutine("ShowRay");

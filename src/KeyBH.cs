@@ -48,6 +48,12 @@ public class KeyBH : Interactable {
 					// their order; Reset reads them back in the same order.
 					animBool.Add(anim.GetBool("Open"));
 				}
+				else
+				{
+					// Plain linked objects, which KeyUse hides, are snapshotted too.
+					tempInfo.StoreInfo(linkedObjects[i].transform);
+					tInfo.Add(tempInfo);
+				}
 			}
 	}
 
@@ -55,6 +61,7 @@ public class KeyBH : Interactable {
 		for (int i = 0; i < tInfo.Count; i++){
 			tInfo[i].ResetItem();
 		}
+		hasChangedPlane = false;
 
 		int animIndex = 0;
 		for (int i = 0; i < linkedObjects.Length; i++){

@@ -51,6 +51,7 @@ public class Linked3Object : Interactable {
 		for (int i = 0; i < tInfo.Count; i++){
 			tInfo[i].ResetItem();
 		}
+		otherHided = !sibling2.activeSelf;
 	}
 
 	void Update()
@@ -72,7 +73,7 @@ public class Linked3Object : Interactable {
 
 	public override void Activate()
 	{
-		// Acts only while otherHided is set. It then clears it, so later hits do nothing.
+		// Acts only while otherHided is set. It then clears it, so later hits do nothing until Reset.
 		if(otherHided)
 		{
 			sibling2.SetActive(true);

@@ -50,6 +50,8 @@ public class LinkedObjetcsBH : Interactable {
 		for (int i = 0; i < tInfo.Count; i++){
 			tInfo[i].ResetItem();
 		}
+		if(!fallingBox)
+			otherHided = !sibling.activeSelf;
 	}
 
 	void Update()

@@ -197,6 +197,12 @@ public class JobTests
 		level.linked3.sibling2.SetActive(false);
 		level.Play("1X");
 		Assert.False(level.linked3.sibling2.activeSelf);
+
+		// Once more after a restart.
+		level.gameManager.ShowMenu(true);
+		Start(34);
+		level.Play("1X");
+		Assert.True(level.linked3.sibling2.activeSelf);
 	}
 
 	[Fact]
@@ -247,6 +253,9 @@ public class JobTests
 		level.gameManager.ShowMenu(false);
 		level.Play("5");
 		Assert.False(level.gameManager.menu.activeSelf);
+		// A beam that meets nothing.
+		level.laser.raydir = new Vector3(0, 1, 0);
+		level.Play("1");
 
 		level = new Level();
 		Start(45.2f);
@@ -304,7 +313,9 @@ public class JobTests
 		Assert.Equal(level.p1.transform, level.gun.transform.parent);
 		Assert.False(level.gate.GetComponent<Animator>().GetBool("Open"));
 		Assert.Equal(new Vector3(6, 1, 0), level.key.transform.position);
-		Assert.True(level.key.gameObject.activeSelf);
+		Assert.True(level.key.gameObject.activeSelf && level.wall.activeSelf);
+		level.Play("1X");
+		Assert.Equal(9, X(level.key));
 		Assert.False(level.p1.lockPlayer || level.p2.lockPlayer);
 		Assert.Equal(0.3f, level.chaser.speed);
 	}
