@@ -11,7 +11,6 @@ public class CameraBH : MonoBehaviour {
 
 	bool inverse;
 
-	float tempFloat;
 	// Use this for initialization
 	void Start () {
 		targetPosition = transform.position;
