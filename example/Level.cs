@@ -6,7 +6,7 @@ using Pad = GamepadInput.GamePad;
 
 /// <summary>
 /// The start's level, made as a scene would be: the real scripts on blank boxes, their fields set,
-/// then loaded. Walking right meets each job in turn; the ground's top is at y 0.
+/// then loaded. Walking right meets each part in turn; the ground's top is at y 0.
 /// </summary>
 public class Level
 {

@@ -7,12 +7,12 @@ using Xunit;
 /// Each test loads the start's level and plays it on pad input, as the start does. The level and
 /// the singletons are static, so all tests stay in this class and none runs in parallel.
 /// </summary>
-public class JobTests
+public class LevelTests
 {
 	Level level = new Level();
 	StringWriter output = new StringWriter();
 
-	public JobTests()
+	public LevelTests()
 	{
 		Console.SetOut(output);
 	}
